@@ -88,6 +88,7 @@ public class WheelScriptAndroid : MonoBehaviour
         {
             this.HandBrake();
         }
+        this.ReverseSlip();
     }
 
     public virtual void WheelPosition()
