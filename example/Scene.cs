@@ -87,6 +87,16 @@ public class Scene
         }
     }
 
+    // A finger dragged across the screen, one frame touching down and one moved, as the phone reports it.
+    public virtual void Drag(Vector3 from, Vector3 to, float speed)
+    {
+        Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = from } };
+        this.Run(speed, 1);
+        Input.touches = new[] { new Touch { phase = TouchPhase.Moved, position = to } };
+        this.Run(speed, 1);
+        Input.touches = new Touch[0];
+    }
+
     private void Call(string method)
     {
         foreach (MonoBehaviour script in this.scripts)

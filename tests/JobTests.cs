@@ -107,13 +107,8 @@ public class JobTests
     [Fact]
     public void CameraFollowsEachDragWithinItsTiltLimits()
     {
-        foreach ((Vector3 from, Vector3 to) in new[] { (new Vector3(100, 100, 0), new Vector3(500, 400, 0)), (new Vector3(0, 480, 0), new Vector3(400, 0, 0)) })
-        {
-            Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = from } };
-            this.scene.Run(0, 1);
-            Input.touches = new[] { new Touch { phase = TouchPhase.Moved, position = to } };
-            this.scene.Run(0, 1);
-        }
+        this.scene.Drag(new Vector3(100, 100, 0), new Vector3(500, 400, 0), 0);
+        this.scene.Drag(new Vector3(0, 480, 0), new Vector3(400, 0, 0), 0);
         Assert.Equal(new Vector3(20, 45, 0), this.scene.cameraScript.transform.rotation.eulerAngles);
     }
 
