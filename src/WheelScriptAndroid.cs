@@ -48,7 +48,7 @@ public class WheelScriptAndroid : MonoBehaviour
         if (this.breakController.is_break)
         {
             this.carScript.braked = true;
-            if ((double)this.carScript.currentSpeed < 10)
+            if (this.carScript.currentSpeed < 10)
             {
                 this.acceleration = -0.7f;
                 this.carScript.braked = false;
@@ -131,7 +131,7 @@ public class WheelScriptAndroid : MonoBehaviour
     {
         // Torque is applied only strictly inside the reverse and top speed limits and while not
         // braked. Otherwise it is zeroed, not reversed.
-        if ((double)this.carScript.currentSpeed < this.carScript.topSpeed && (double)this.carScript.currentSpeed > -this.carScript.maxReverseSpeed && !this.carScript.braked)
+        if (this.carScript.currentSpeed < this.carScript.topSpeed && this.carScript.currentSpeed > -this.carScript.maxReverseSpeed && !this.carScript.braked)
         {
             this.wheelCollider.motorTorque = this.carScript.maxTorque * this.acceleration;
         }
@@ -146,11 +146,11 @@ public class WheelScriptAndroid : MonoBehaviour
         if (this.carScript.braked)
         {
             // Between speeds 0 and 1 the rear stiffness is left as it was.
-            if ((double)this.carScript.currentSpeed > 1)
+            if (this.carScript.currentSpeed > 1)
             {
                 this.SetRearSlip(this.slipForwardFriction, this.slipSidewayFriction);
             }
-            else if ((double)this.carScript.currentSpeed < 0)
+            else if (this.carScript.currentSpeed < 0)
             {
                 this.SetRearSlip(1, 1);
             }
@@ -160,7 +160,7 @@ public class WheelScriptAndroid : MonoBehaviour
             this.wheelCollider.brakeTorque = this.carScript.maxBrakeTorque;
             this.wheelCollider.motorTorque = 0;
             // Within one unit of standstill the idle light shows instead of the brake light.
-            if ((double)this.carScript.currentSpeed < 1 && (double)this.carScript.currentSpeed > -1)
+            if (this.carScript.currentSpeed < 1 && this.carScript.currentSpeed > -1)
             {
                 this.carScript.backLightObject.renderer.material = this.carScript.idleLightMaterial;
             }
@@ -181,7 +181,7 @@ public class WheelScriptAndroid : MonoBehaviour
 
     public virtual void ReverseSlip()
     {
-        if ((double)this.carScript.currentSpeed < 0)
+        if (this.carScript.currentSpeed < 0)
         {
             this.SetFrontSlip(this.slipForwardFriction, this.slipSidewayFriction);
         }
