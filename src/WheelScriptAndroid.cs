@@ -93,8 +93,8 @@ public class WheelScriptAndroid : MonoBehaviour
 
     public virtual void WheelPosition()
     {
-        RaycastHit hit = default(RaycastHit);
-        var position = default(Vector3);
+        RaycastHit hit;
+        Vector3 position;
         // The ray reaches one radius plus full suspension travel. On a hit the wheel centre sits
         // one radius above the contact point. Otherwise it hangs at full suspension extension.
         if (Physics.Raycast(this.transform.position, -this.transform.up, out hit, this.wheelCollider.radius + this.wheelCollider.suspensionDistance))
